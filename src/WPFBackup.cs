@@ -1,0 +1,927 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Automation;
+using System.Windows.Automation.Peers;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Markup;
+using System.Windows.Threading;
+using System.Diagnostics;
+using System.Security;
+using System.Threading;
+using System.Globalization;
+using System.Windows.Interop;
+using System.Security.Permissions;
+using System.Linq.Expressions;
+
+namespace Veltabex.Wpf
+{
+	namespace Interop
+	{
+		public class NativeWindowHelper
+		{
+			public HwndSource Source
+			{
+				get;
+				protected set;
+			}
+
+			public IntPtr Handle
+			{
+				get;
+				protected set;
+			}
+
+			public NativeWindowHelper(Window wnd)
+			{
+				if (wnd == null)
+				{
+					throw new ArgumentNullException();
+				}
+				IntPtr handle;
+				WindowInteropHelper wih = new WindowInteropHelper(wnd);
+				handle = wih.Handle;
+				Handle = wih.Handle;
+				Source = HwndSource.FromHwnd(Handle);
+			}
+
+			private NativeWindowHelper(IntPtr handle)
+			{
+				Handle = handle;
+			}
+
+			/// <summary>
+			/// Adds a shadow to a window
+			/// </summary>
+			public void ApplyWindowShadow()
+			{
+				int[] val = { 2 };
+				WinImports.DwmSetWindowAttribute(Handle, 2, ref val[0], 4);
+
+				Margins m = new Margins()
+				{
+					bottomHeight = -1,
+					leftWidth = -1,
+					rightWidth = -1,
+					topHeight = -1
+				};
+				WinImports.DwmExtendFrameIntoClientArea(Handle, ref m);
+			}
+
+			public static Point GetCursorPos()
+			{
+				POINT pt;
+				if (WinImports.GetCursorPos(out pt))
+				{
+					return new Point(pt.x, pt.y);
+				}
+				return new Point();
+			}
+
+			public void AddWindowHook(HwndSourceHook hook)
+			{
+				Source.AddHook(hook);
+			}
+
+			public void RemoveWindowHook(HwndSourceHook hook)
+			{
+				HwndSource src = HwndSource.FromHwnd(Handle);
+				src.RemoveHook(hook);
+			}
+
+			public IntPtr SendMessage(int msg, IntPtr wParam, IntPtr lParam)
+			{
+				return WinImports.SendMessage(Handle, msg, wParam, lParam);
+			}
+
+			public bool PostMessage(uint msg, IntPtr wParam, IntPtr lParam)
+			{
+				return WinImports.PostMessage(Handle, msg, wParam, lParam);
+			}
+
+			[SecurityCritical]
+			public bool ModifyStyle(WS removeStyle, WS addStyle)
+			{
+				Int64 dwStyle = WinImports.GetWindowLongPtr(Handle, GWL.STYLE).ToInt64();
+				Int64 dwNewStyle;
+				dwNewStyle = (dwStyle & ~(UInt32)removeStyle) | (UInt32)addStyle;
+				if (dwNewStyle == dwStyle)
+					return false;
+				WinImports.SetWindowLongPtr(Handle, GWL.STYLE, (IntPtr)dwNewStyle);
+				return true;
+			}
+
+			public static bool IsMinimizeRestoreAnimationEnabled()
+			{
+				var info = new ANIMATIONINFO(0);
+				WinImports.SystemParametersInfo(SPI.SPI_GETANIMATION, info.cbSize, ref info, SPIF.None);
+				return info.iMinAnimate != 0;
+			}
+
+			public void SetWindowPos(IntPtr hWndInsertAfter, int x, int y, int cx, int cy, SWP uFlags)
+			{
+				WinImports.SetWindowPos(Handle, hWndInsertAfter, x, y, cx, cy, uFlags);
+			}
+
+			public WINDOWPLACEMENT? GetWindowPlacement()
+			{
+				var placement = WINDOWPLACEMENT.Default;
+				bool success = WinImports.GetWindowPlacement(Handle, ref placement);
+				if (!success)
+				{
+					return null;
+				}
+				return placement;
+			}
+
+			public bool SetWindowPlacement(WINDOWPLACEMENT placement)
+			{
+				return WinImports.SetWindowPlacement(Handle, ref placement);
+			}
+
+			/// <summary>
+			/// Returns the monitor that a window is currently on.
+			/// </summary>
+			public IntPtr MonitorFromWindow(MonitorOptions flags)
+			{
+				return WinImports.MonitorFromWindow(Handle, flags);
+			}
+
+			/// <summary>
+			/// Returns the monitor that a rect is on.
+			/// </summary>
+			public static IntPtr MonitorFromRect(RECT r, MonitorOptions flags)
+			{
+				return WinImports.MonitorFromRect(ref r, flags);
+			}
+
+			public static IntPtr GetPrimaryMonitor()
+			{
+				return WinImports.MonitorFromWindow(IntPtr.Zero, MonitorOptions.MONITOR_DEFAULTTOPRIMARY);
+			}
+
+        public static MONITORINFO GetMonitorInfo(IntPtr monitor)
+        {
+            MONITORINFO info = new MONITORINFO();
+            return WinImports.GetMonitorInfo(monitor, info) ? info : null;
+        }
+
+			public RECT GetWindowRect()
+			{
+				RECT r;
+				bool success = WinImports.GetWindowRect(Handle, out r);
+				return r;
+			}
+
+			public bool ShowWindowAsync(SW showCommand)
+			{
+				return WinImports.ShowWindowAsync(Handle, showCommand);
+			}
+
+		public IntPtr GetSystemMenu(bool bRevert)
+		{
+			return WinImports.GetSystemMenu(Handle, bRevert);
+		}
+
+		public Int32 TrackPopupMenuEx(IntPtr hmenu, uint flags, int x, int y, IntPtr lptpm)
+		{
+			return WinImports.TrackPopupMenuEx(hmenu, flags, x, y, Handle, lptpm);
+		}
+
+		public RECT? GetClientRect()
+		{
+			RECT r;
+			if (WinImports.GetClientRect(Handle, out r))
+				return r;
+			return null;
+		}
+
+		public static NativeWindowHelper FindWindow(string className, string windowName)
+		{
+			return new NativeWindowHelper(WinImports.FindWindow(className, windowName));
+		}
+
+		public bool MoveWindow(int X, int Y, int nWidth, int nHeight, bool bRepaint)
+		{
+			return WinImports.MoveWindow(Handle, X, Y, nWidth, nHeight, bRepaint);
+		}
+
+
+		public bool RedrawWindow(ref RECT lprcUpdate, IntPtr hrgnUpdate, RedrawWindowFlags flags)
+		{
+			return WinImports.RedrawWindow(Handle, ref lprcUpdate, hrgnUpdate, flags);
+		}
+	}
+	}
+
+	namespace Converters
+{
+  using System;
+  using System.Collections.Generic;
+  using System.ComponentModel;
+  using System.Globalization;
+  using System.Linq;
+  using System.Windows;
+  using System.Windows.Markup;
+
+  using Veltabex.Wpf.MarkupExtensions;
+
+  public class ThemeAccentConverter : TypeConverter
+  {
+    public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+    {
+      return sourceType == typeof(string);
+    }
+
+    public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+    {
+      return new ThemeAccent();
+    }
+  }
+}
+
+namespace Controls
+{
+	using Veltabex.Wpf.Interop;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Windows.Media;
+
+  public class AutoAdjustListView : ListView
+  {
+    public static CoreLib.Logger _logger = new CoreLib.Logger();
+
+    private bool _itemsChanged;
+
+    private int _autoColumnId;
+    public static readonly DependencyProperty AutoColumnIdProperty =
+        DependencyProperty.Register("AutoColumnId", typeof(int), typeof(AutoAdjustListView),
+          new PropertyMetadata(0, OnAutoColumnIdChanged));
+    public int AutoColumnId
+    {
+      get { return (int)GetValue(AutoColumnIdProperty); }
+      set { SetValue(AutoColumnIdProperty, value); }
+    }
+
+    private static void OnAutoColumnIdChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+      AutoAdjustListView c = (AutoAdjustListView)d;
+      c._autoColumnId = (int)e.NewValue;
+      c.UpdateLayout();
+    }
+
+    private double _minAutoColumnWidth;
+    public static readonly DependencyProperty MinAutoColumnWidthProperty =
+        DependencyProperty.Register("MinAutoColumnWidth", typeof(double), typeof(AutoAdjustListView),
+          new PropertyMetadata(50.0, OnMinAutoColumnWidthChanged));
+    public double MinAutoColumnWidth
+    {
+      get { return (double)GetValue(MinAutoColumnWidthProperty); }
+      set { SetValue(MinAutoColumnWidthProperty, value); }
+    }
+
+    private static void OnMinAutoColumnWidthChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+      AutoAdjustListView c = (AutoAdjustListView)d;
+      c._minAutoColumnWidth = (double)e.NewValue;
+    }
+
+    public AutoAdjustListView()
+    {
+      _autoColumnId = (int)AutoColumnIdProperty.DefaultMetadata.DefaultValue;
+      _minAutoColumnWidth = (double)MinAutoColumnWidthProperty.DefaultMetadata.DefaultValue;	
+    }
+
+    protected override void OnItemsChanged(NotifyCollectionChangedEventArgs e)
+    {
+      _logger.Debug("OnItemsChanged");
+      base.OnItemsChanged(e);
+      if (!_itemsChanged)
+      {
+        _itemsChanged = true;
+        SynchronizationContext.Current?.Post((s) => { Update(); }, null);
+      }
+    }
+
+    private void Update()
+    {
+      _logger.Debug("Update");
+      _itemsChanged = false;
+      var view = View as GridView;
+      if ((view != null) && (view.Columns.Count > _autoColumnId))
+      {
+        for (int i = 0; i < view.Columns.Count; i++)
+        {
+          var column = view.Columns[i];
+          if (i == _autoColumnId)
+          {
+            column.Width = 0;
+            column.Width = _minAutoColumnWidth;
+          }
+          else
+          {
+            var savedWidth = column.Width;
+            column.Width = 0;
+            column.Width = savedWidth;
+          }
+        }
+
+        UpdateLayout();
+        if (VisualTreeHelper.GetChildrenCount(this) > 0)
+        {
+          var border = VisualTreeHelper.GetChild(this, 0) as Decorator;
+          if ((border != null) && (border.Child is ScrollViewer))
+          {
+            var scrollViewer = border.Child as ScrollViewer;
+            var viewportWidth = scrollViewer.DesiredSize.Width;
+            var width = scrollViewer.ActualWidth;
+            if (viewportWidth < width)
+            {
+              width = width - viewportWidth;
+              view.Columns[_autoColumnId].Width += width;
+            }
+          }
+        }
+      }
+    }
+
+    protected override Size ArrangeOverride(Size arrangeBounds)
+    {
+      _logger.Debug("ArrangeOverride");
+      return base.ArrangeOverride(arrangeBounds);
+    }
+
+    protected override Size MeasureOverride(Size constraint)
+    {
+      _logger.Debug("MeasureOverride");
+      return base.MeasureOverride(constraint);
+    }
+  }
+
+public class ComboBoxEx : ComboBox
+{
+    // Fields
+    private TextBox _textBox;
+
+    // Methods
+    static ComboBoxEx()
+    {
+        FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(ComboBoxEx), new FrameworkPropertyMetadata(typeof(ComboBox)));
+    }
+
+    public ComboBoxEx()
+    { }
+
+
+
+    public override void OnApplyTemplate()
+    {
+        base.OnApplyTemplate();
+        Detach();
+        this._textBox = base.Template.FindName("PART_EditableTextBox", this) as TextBox;
+        Attach();
+    }
+
+    private void Attach()
+    {
+        if (_textBox != null)
+        {
+            _textBox.PreviewKeyDown += new KeyEventHandler(_textBox_KeyDown);
+        }
+    }
+
+    private void Detach()
+    {
+        if (this._textBox != null)
+        {
+            this._textBox.PreviewKeyDown -= new KeyEventHandler(_textBox_KeyDown);
+        }
+    }
+
+    private void _textBox_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Key == Key.End)
+        {
+            if (_textBox.Text != null)
+            {
+                _textBox.CaretIndex = _textBox.Text.Length;
+                _textBox.ScrollToHorizontalOffset(Double.MaxValue);
+            }
+            e.Handled = true;
+        }
+        else if (e.Key == Key.Home)
+        {
+            if (_textBox.Text != null)
+            {
+                _textBox.CaretIndex = 0;
+                _textBox.ScrollToHorizontalOffset(0);
+            }
+            e.Handled = true;
+        }
+    }
+}
+}
+
+namespace Controls
+{
+  using System;
+  using System.Collections.Generic;
+  using System.ComponentModel;
+  using System.Diagnostics;
+  using System.Windows;
+  using System.Windows.Controls;
+  using System.Windows.Controls.Primitives;
+  using System.Windows.Input;
+  using System.Windows.Media;
+  using System.Windows.Media.Animation;
+  using System.Windows.Media.Effects;
+using Veltabex.Wpf.Interop;
+using Point = System.Windows.Point;
+
+  [TemplatePart(Name = "PART_Cross", Type = typeof(Grid))]
+  [TemplatePart(Name = "PART_Rect", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_RootL", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_RootT", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_RootR", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_RootB", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_CrossL", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_CrossT", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_CrossR", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_CrossB", Type = typeof(FrameworkElement))]
+  [TemplatePart(Name = "PART_CrossM", Type = typeof(FrameworkElement))]
+  public class DockNavigator : Control
+  {
+    public DockNavigator()
+    { }
+
+    static DockNavigator()
+    {
+      DefaultStyleKeyProperty.OverrideMetadata(typeof(DockNavigator), new FrameworkPropertyMetadata(typeof(DockNavigator)));
+    }
+
+    public Layout Layout
+    {
+      get;
+      protected set;
+    }
+
+    LayoutWindow _dockedWnd;
+    public LayoutWindow DockedWnd { get { return _dockedWnd; } }
+
+    
+
+    List<DockNavRect> _rects = new List<DockNavRect>();
+
+
+    public void StartDocking(ILayoutDockable dockedItem)
+    {
+      if (Layout != null)
+        StopDocking();
+
+      if (dockedItem.Layout == null)
+        return;
+
+      Layout = dockedItem.Layout;
+
+      if (Layout.ParentWindow != null)
+      {
+        if (Layout.ParentWindow.WindowState == WindowState.Minimized)
+          Layout.ParentWindow.WindowState = WindowState.Normal;
+      }
+
+      _dockedWnd = dockedItem.Undock();
+
+      
+
+
+      if (Layout.Content == null)
+      {
+        DoDocking(-1);
+        return;
+      }
+
+      _dockedWnd.LocationChanged += new EventHandler(_dockedWnd_LocationChanged);
+    }
+
+    private void CreateNavWnd()
+    {
+      DockNavWindow.Create(this);
+      AddRect(Layout.Content);
+    }
+
+
+
+    void _dockedWnd_LocationChanged(object sender, EventArgs e)
+    {
+      OnMoving();
+    }
+
+
+    Grid _partCross;
+    FrameworkElement _partRect;
+    FrameworkElement[] _navBtn = new FrameworkElement[IxNavBtnMax];
+
+    public override void OnApplyTemplate()
+    {
+      _partCross = this.Template.FindName("PART_Cross", this) as Grid;
+      _partCross.Visibility = Visibility.Hidden;
+      _partRect = this.Template.FindName("PART_Rect", this) as FrameworkElement;
+      _navBtn[IxNavBtnRootL] = this.Template.FindName("PART_RootL", this) as FrameworkElement;
+      _navBtn[IxNavBtnRootT] = this.Template.FindName("PART_RootT", this) as FrameworkElement;
+      _navBtn[IxNavBtnRootR] = this.Template.FindName("PART_RootR", this) as FrameworkElement;
+      _navBtn[IxNavBtnRootB] = this.Template.FindName("PART_RootB", this) as FrameworkElement;
+      _navBtn[IxNavBtnCrossL] = this.Template.FindName("PART_CrossL", this) as FrameworkElement;
+      _navBtn[IxNavBtnCrossT] = this.Template.FindName("PART_CrossT", this) as FrameworkElement;
+      _navBtn[IxNavBtnCrossR] = this.Template.FindName("PART_CrossR", this) as FrameworkElement;
+      _navBtn[IxNavBtnCrossB] = this.Template.FindName("PART_CrossB", this) as FrameworkElement;
+      _navBtn[IxNavBtnCrossM] = this.Template.FindName("PART_CrossM", this) as FrameworkElement;
+    }
+
+    public const int IxNavBtnRootL = 0;
+    public const int IxNavBtnRootT = 1;
+    public const int IxNavBtnRootR = 2;
+    public const int IxNavBtnRootB = 3;
+    public const int IxNavBtnCrossL = 4;
+    public const int IxNavBtnCrossT = 5;
+    public const int IxNavBtnCrossR = 6;
+    public const int IxNavBtnCrossB = 7;
+    public const int IxNavBtnCrossM = 8;
+    public const int IxNavBtnMax = 9;
+
+    private int _activeNavBtnIx = -1;
+    private DockNavRect _currentRect;
+
+    void DoDocking(int navBtnIx)
+    {
+      if (_dockedWnd == null)
+        return;
+
+      LayoutPane pane;
+
+      pane = _dockedWnd.Detach();
+      _dockedWnd.Close();
+
+      if (navBtnIx == -1)
+      {
+        Layout.Content = pane;
+        return;
+      }
+
+      if (navBtnIx == IxNavBtnRootL)
+      {
+        Layout.Split(LayoutSplitOrientation.Vertical, 0, pane);
+      }
+      else if (navBtnIx == IxNavBtnRootT)
+      {
+        Layout.Split(LayoutSplitOrientation.Horizontal, 0, pane);
+      }
+      else if (navBtnIx == IxNavBtnRootR)
+      {
+        Layout.Split(LayoutSplitOrientation.Vertical, 1, pane);
+      }
+      else if (navBtnIx == IxNavBtnRootB)
+      {
+        Layout.Split(LayoutSplitOrientation.Horizontal, 1, pane);
+      }
+      else if (navBtnIx == IxNavBtnCrossL)
+      {
+        _currentRect.Pane.Split(LayoutSplitOrientation.Vertical, 0, pane);
+      }
+      else if (navBtnIx == IxNavBtnCrossT)
+      {
+        _currentRect.Pane.Split(LayoutSplitOrientation.Horizontal, 0, pane);
+      }
+      else if (navBtnIx == IxNavBtnCrossR)
+      {
+        _currentRect.Pane.Split(LayoutSplitOrientation.Vertical, 1, pane);
+      }
+      else if (navBtnIx == IxNavBtnCrossB)
+      {
+        _currentRect.Pane.Split(LayoutSplitOrientation.Horizontal, 1, pane);
+      }
+      else if (navBtnIx == IxNavBtnCrossM)
+      {
+        var moduleList1 = pane.ViewModel.Modules;
+        var moduleList2 = _currentRect.Pane.ViewModel.Modules;
+
+        if ((moduleList1 != null) && (moduleList2 != null))
+        {
+          foreach (var m in moduleList1)
+          {
+            moduleList2.Add(m);
+          }
+          moduleList1.Clear();
+        }
+      }
+    }
+
+
+
+    private void AddRect(LayoutItem item)
+    {
+      if (item == null)
+        return;
+
+      if (item is LayoutSplit)
+      {
+        var split = item as LayoutSplit;
+        AddRect(split.First);
+        AddRect(split.Second);
+      }
+      else if (item is LayoutPane)
+      {
+        var pane = item as LayoutPane;
+        var pt = pane.TransformToAncestor(Layout).Transform(new Point());
+        _rects.Add(new DockNavRect(pane, new Rect(pt, new Size(pane.ActualWidth, pane.ActualHeight))));
+      }
+    }
+
+    public void StopDocking()
+    {
+      if (_activeNavBtnIx > -1)
+        DoDocking(_activeNavBtnIx);
+
+      if (_dockedWnd != null)
+      {
+        _dockedWnd.LocationChanged -= _dockedWnd_LocationChanged;
+        _dockedWnd = null;
+      }
+
+      if (Layout != null)
+      { Layout.LayoutElement.Children.Remove(this); }
+
+      ReleaseMouseCapture();
+
+      if (DockNavWindow.Current != null)
+        DockNavWindow.Current.HideAndClear();
+    }
+
+    protected override void OnMouseDown(MouseButtonEventArgs e)
+    {
+      StopDocking();
+    }
+
+    protected override void OnLostMouseCapture(MouseEventArgs e)
+    {
+      StopDocking();
+    }
+
+    protected void OnMoving()
+    {
+      CreateNavWnd();
+
+      if (_partCross == null)
+        return;
+
+      var cursorPos = NativeWindowHelper.GetCursorPos();
+
+      int navBtnIx = NavBtnIxFromScreenPoint(cursorPos);
+
+      foreach (var rect in _rects)
+      {
+        var pos = Layout.PointFromScreen(cursorPos);
+        if (rect.R.Contains(pos) && _currentRect != rect)
+        {
+          SetCurrentRect(rect);
+          break;
+        }
+      }
+
+      if ((navBtnIx == -1) && (_currentRect != null) && (_currentRect.Pane.TitleBar != null))
+      {
+        PaneTitleBar bar = _currentRect.Pane.TitleBar;
+        var pos = bar.PointFromScreen(cursorPos);
+        if ((pos.X >= 0) && (pos.Y >= 0) && (pos.X < bar.ActualWidth) && (pos.Y < bar.ActualHeight))
+          navBtnIx = IxNavBtnCrossM;
+      }
+
+      if ((navBtnIx > -1) && (_activeNavBtnIx != navBtnIx))
+      {
+        _activeNavBtnIx = navBtnIx;
+        NavBtnOnMouseEnter(navBtnIx);
+        return;
+      }
+      else if ((navBtnIx == -1) && (_activeNavBtnIx > -1))
+      {
+        _activeNavBtnIx = -1;
+        NavBtnOnMouseLeave();
+      }
+    }
+
+    private void SetCurrentRect(DockNavRect r)
+    {
+      _partCross.Margin = new Thickness(
+        (r.R.Left + r.R.Right - _partCross.ActualWidth) / 2,
+        (r.R.Top + r.R.Bottom - _partCross.ActualHeight) / 2, 0, 0);
+      _partCross.Visibility = Visibility.Visible;
+      _currentRect = r;
+    }
+
+    private void NavBtnOnMouseEnter(int ix)
+    {
+      if (_currentRect == null)
+        return;
+
+      if (ix == IxNavBtnRootL)
+      {
+        _partRect.Width = ActualWidth / 2;
+        _partRect.Height = ActualHeight;
+        _partRect.Margin = new Thickness(0, 0, 0, 0);
+      }
+      else if (ix == IxNavBtnRootT)
+      {
+        _partRect.Width = ActualWidth;
+        _partRect.Height = ActualHeight / 2;
+        _partRect.Margin = new Thickness(0, 0, 0, 0);
+      }
+      else if (ix == IxNavBtnRootR)
+      {
+        _partRect.Width = ActualWidth / 2;
+        _partRect.Height = ActualHeight;
+        _partRect.Margin = new Thickness(ActualWidth - _partRect.Width, 0, 0, 0);
+      }
+      else if (ix == IxNavBtnRootB)
+      {
+        _partRect.Width = ActualWidth;
+        _partRect.Height = ActualHeight / 2;
+        _partRect.Margin = new Thickness(0, ActualHeight - _partRect.Height, 0, 0);
+      }
+      else if (ix == IxNavBtnCrossL)
+      {
+        _partRect.Margin = new Thickness(_currentRect.R.Left, _currentRect.R.Top, 0, 0);
+        _partRect.Width = _currentRect.R.Width / 2;
+        _partRect.Height = _currentRect.R.Height;
+      }
+      else if (ix == IxNavBtnCrossT)
+      {
+        _partRect.Margin = new Thickness(_currentRect.R.Left, _currentRect.R.Top, 0, 0);
+        _partRect.Width = _currentRect.R.Width;
+        _partRect.Height = _currentRect.R.Height / 2;
+      }
+      else if (ix == IxNavBtnCrossR)
+      {
+        _partRect.Width = _currentRect.R.Width / 2;
+        _partRect.Height = _currentRect.R.Height;
+        _partRect.Margin = new Thickness(_currentRect.R.Right - _partRect.Width, _currentRect.R.Top, 0, 0);
+      }
+      else if (ix == IxNavBtnCrossB)
+      {
+        _partRect.Width = _currentRect.R.Width;
+        _partRect.Height = _currentRect.R.Height / 2;
+        _partRect.Margin = new Thickness(_currentRect.R.Left, _currentRect.R.Bottom - _partRect.Height, 0, 0);
+      }
+      else if (ix == IxNavBtnCrossM)
+      {
+        _partRect.Width = _currentRect.R.Width;
+        _partRect.Height = _currentRect.R.Height;
+        _partRect.Margin = new Thickness(_currentRect.R.Left, _currentRect.R.Top, 0, 0);
+      }
+
+      _partRect.Visibility = Visibility.Visible;
+    }
+
+    private void NavBtnOnMouseLeave()
+    {
+      _partRect.Visibility = Visibility.Hidden;
+    }
+
+    private int NavBtnIxFromScreenPoint(Point ptScreen)
+    {
+      for (int i = 0; i < IxNavBtnMax; i++)
+      {
+        var pt = _navBtn[i].PointFromScreen(ptScreen);
+
+        if ((pt.X >= 0) && (pt.Y >= 0) && (pt.X <= _navBtn[i].ActualWidth) && (pt.Y <= _navBtn[i].ActualHeight))
+          return i;
+      }
+
+      return -1;
+    }
+  }
+
+  class DockNavRect
+  {
+    public DockNavRect(LayoutPane pane, Rect r)
+    {
+      Pane = pane;
+      R = r;
+    }
+
+    public Rect R;
+    public LayoutPane Pane;
+  }
+
+  [TemplatePart(Name = "PART_Container", Type = typeof(Grid))]
+  class DockNavWindow : Window
+  {
+    #region Properties
+
+    public static DockNavWindow Current
+    {
+      get;
+      protected set;
+    }
+
+    public Grid Container
+    {
+      get;
+      protected set;
+    }
+
+    #endregion public Properties
+
+    #region Construction
+
+    static DockNavWindow()
+    {
+      DefaultStyleKeyProperty.OverrideMetadata(typeof(DockNavWindow), new FrameworkPropertyMetadata(typeof(DockNavWindow)));
+
+      WindowStyleProperty.OverrideMetadata(typeof(DockNavWindow),
+          new FrameworkPropertyMetadata(WindowStyle.None));
+
+      ResizeModeProperty.OverrideMetadata(typeof(DockNavWindow),
+          new FrameworkPropertyMetadata(ResizeMode.NoResize));
+
+      AllowsTransparencyProperty.OverrideMetadata(typeof(DockNavWindow),
+          new FrameworkPropertyMetadata(true));
+    }
+
+    public DockNavWindow()
+    {
+      Focusable = false;
+      Topmost = true;
+      ShowInTaskbar = false;
+
+      System.Windows.Application.Current.MainWindow.Closing += MainWindow_Closing;
+    }
+
+    private void MainWindow_Closing(object sender, CancelEventArgs e)
+    {
+      Window window = sender as Window;
+
+      if (window != null)
+        window.Closing -= MainWindow_Closing;
+
+      Close();
+      DockNavWindow.Current = null;
+    }
+    #endregion Construction
+
+    public override void OnApplyTemplate()
+    {
+      base.OnApplyTemplate();
+
+      Container = this.Template.FindName("PART_Container", this) as Grid;
+
+      if (Container == null)
+        throw new Exception("DockNavWindow: Failed to find PART_Container.");
+    }
+
+    public static void Create(DockNavigator navigator)
+    {
+      if (Current == null)
+        Current = new DockNavWindow();
+      else if (Current.Container.Children.Count != 0)
+        return;
+
+      var dpi = new DpiHelper(navigator.Layout.ParentWindow);
+      var pt = dpi.FromScreen(navigator.Layout.LayoutElement.PointToScreen(new Point()));
+
+      Current.Left = pt.X;
+      Current.Top = pt.Y;
+      Current.Width = navigator.Layout.LayoutElement.ActualWidth;
+      Current.Height = navigator.Layout.LayoutElement.ActualHeight;
+      Current.Topmost = true;
+      Current.ShowActivated = false;
+      Current.Show();
+      Current.Container.Children.Add(navigator);
+    }
+
+    public void HideAndClear()
+    {
+      Container.Children.Clear();
+      Hide();
+    }
+  }
+}
+}
