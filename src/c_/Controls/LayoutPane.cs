@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Markup;
 using Veltabex.Wpf.Interop;
@@ -57,6 +58,8 @@ namespace Veltabex.Wpf.Controls
 		void Init()
 		{
 			DataContext = new LayoutPaneViewModel();
+			SetBinding(ModulesProperty, new Binding("Modules"));
+			SetBinding(CurrentModuleProperty, new Binding("CurrentModule") { Mode = BindingMode.TwoWay });
 			CommandBindings.Add(new CommandBinding(LayoutWindowCommands.Close, OnCloseCommand));
 			CommandBindings.Add(new CommandBinding(LayoutWindowCommands.Undock, OnUndockCommand));
 			CommandBindings.Add(new CommandBinding(LayoutWindowCommands.Open, OnOpenCommand));

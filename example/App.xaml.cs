@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Veltabex.Wpf.Example
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Veltabex.Wpf.Controls
+{
+    public enum PaneTitleBarPlacement
+    {
+        Top,
+        TopLeft,
+        TopBottom,
+        Right,
+        Bottom
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veltabex.Wpf.Models
+{
+    /// <summary>
+    /// A saved layout item, as LayoutItem.ToModel returns it.
+    /// </summary>
+    public interface ILayoutItemModel
+    {
+    }
+}

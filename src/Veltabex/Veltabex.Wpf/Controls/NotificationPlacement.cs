@@ -1,0 +1,13 @@
+namespace Veltabex.Wpf.Controls;
+
+public enum NotificationPlacement
+{
+    LeftBottom,
+    LeftTop,
+    TopLeft,
+    TopRight,
+    BottomLeft,
+    BottomRight,
+    RightTop,
+    RightBottom
+}
