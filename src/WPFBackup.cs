@@ -55,6 +55,8 @@ namespace Veltabex.Wpf
 			private NativeWindowHelper(IntPtr handle)
 			{
 				Handle = handle;
+				if (handle != IntPtr.Zero)
+					Source = HwndSource.FromHwnd(handle);
 			}
 
 			/// <summary>
@@ -526,6 +528,7 @@ using Point = System.Windows.Point;
     private void CreateNavWnd()
     {
       DockNavWindow.Create(this);
+      _rects.Clear();
       AddRect(Layout.Content);
     }
 
@@ -659,7 +662,11 @@ using Point = System.Windows.Point;
     public void StopDocking()
     {
       if (_activeNavBtnIx > -1)
+      {
         DoDocking(_activeNavBtnIx);
+        _activeNavBtnIx = -1;
+        NavBtnOnMouseLeave();
+      }
 
       if (_dockedWnd != null)
       {

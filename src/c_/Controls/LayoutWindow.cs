@@ -178,6 +178,7 @@ namespace Veltabex.Wpf.Controls
 
 		protected override void OnStateChanged(EventArgs e)
 		{
+			base.OnStateChanged(e);
 			OnStateChanged();
 		}
 

@@ -68,6 +68,7 @@ public class SmartMenuItem : MenuItem
             else if (frameworkElement == null || frameworkElement.IsVisible)
             {
                 firstFound = false;
+                sep = null;
             }
         }
     }
