@@ -33,7 +33,7 @@ public class ComboBoxEx : ComboBox
     {
         if (_textBox != null)
         {
-            _textBox.PreviewKeyDown += new KeyEventHandler(_textBox_KeyDown);
+            _textBox.PreviewKeyDown += _textBox_KeyDown;
         }
     }
 
@@ -41,7 +41,7 @@ public class ComboBoxEx : ComboBox
     {
         if (this._textBox != null)
         {
-            this._textBox.PreviewKeyDown -= new KeyEventHandler(_textBox_KeyDown);
+            this._textBox.PreviewKeyDown -= _textBox_KeyDown;
         }
     }
 

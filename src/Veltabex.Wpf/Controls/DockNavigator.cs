@@ -71,7 +71,7 @@ namespace Veltabex.Wpf.Controls
         return;
       }
 
-      _dockedWnd.LocationChanged += new EventHandler(_dockedWnd_LocationChanged);
+      _dockedWnd.LocationChanged += _dockedWnd_LocationChanged;
     }
 
     private void CreateNavWnd()

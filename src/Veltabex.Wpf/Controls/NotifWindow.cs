@@ -308,7 +308,7 @@ public class NotifWindow : Window
 
     public virtual IntPtr WindowHook(nint hwnd, int msg, nint wParam, nint lParam, ref bool handled)
     {
-        if ((uint)msg == (uint)WindowMessages.WM_SHOWWINDOW)
+        if (msg == WindowMessages.WM_SHOWWINDOW)
         {
             if (wParam == 0)
             {

@@ -14,7 +14,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached(
                 "Left", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnLeftChanged));
+                new PropertyMetadata(0.0, OnLeftChanged));
 
         public static double GetLeft(DependencyObject obj)
         {
@@ -42,7 +42,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty RightProperty = DependencyProperty.RegisterAttached(
                 "Right", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnRightChanged));
+                new PropertyMetadata(0.0, OnRightChanged));
 
         public static double GetRight(DependencyObject obj)
         {
@@ -70,7 +70,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty LeftRightProperty = DependencyProperty.RegisterAttached(
                 "LeftRight", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnLeftRightChanged));
+                new PropertyMetadata(0.0, OnLeftRightChanged));
 
         public static double GetLeftRight(DependencyObject obj)
         {
@@ -98,7 +98,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty LeftTopRightProperty = DependencyProperty.RegisterAttached(
                 "LeftTopRight", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnLeftTopRightChanged));
+                new PropertyMetadata(0.0, OnLeftTopRightChanged));
 
         public static double GetLeftTopRight(DependencyObject obj)
         {
@@ -127,7 +127,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached(
                 "Top", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnTopChanged));
+                new PropertyMetadata(0.0, OnTopChanged));
 
         public static double GetTop(DependencyObject obj)
         {
@@ -155,7 +155,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty BottomProperty = DependencyProperty.RegisterAttached(
                 "Bottom", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnBottomChanged));
+                new PropertyMetadata(0.0, OnBottomChanged));
 
         public static double GetBottom(DependencyObject obj)
         {
@@ -183,7 +183,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty TopBottomProperty = DependencyProperty.RegisterAttached(
                 "TopBottom", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnTopBottomChanged));
+                new PropertyMetadata(0.0, OnTopBottomChanged));
 
         public static double GetTopBottom(DependencyObject obj)
         {
@@ -212,7 +212,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty AllProperty = DependencyProperty.RegisterAttached(
                 "All", typeof(double), typeof(Margin),
-                new PropertyMetadata((double)0.0, OnAllChanged));
+                new PropertyMetadata(0.0, OnAllChanged));
 
         public static double GetAll(DependencyObject obj)
         {

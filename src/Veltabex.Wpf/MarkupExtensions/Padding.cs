@@ -14,7 +14,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty LeftProperty = DependencyProperty.RegisterAttached(
                 "Left", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnLeftChanged));
+                new PropertyMetadata(0.0, OnLeftChanged));
 
         public static double GetLeft(DependencyObject obj)
         {
@@ -43,7 +43,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty RightProperty = DependencyProperty.RegisterAttached(
                 "Right", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnRightChanged));
+                new PropertyMetadata(0.0, OnRightChanged));
 
         public static double GetRight(DependencyObject obj)
         {
@@ -72,7 +72,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty LeftRightProperty = DependencyProperty.RegisterAttached(
                 "LeftRight", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnLeftRightChanged));
+                new PropertyMetadata(0.0, OnLeftRightChanged));
 
         public static double GetLeftRight(DependencyObject obj)
         {
@@ -101,7 +101,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty TopProperty = DependencyProperty.RegisterAttached(
                 "Top", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnTopChanged));
+                new PropertyMetadata(0.0, OnTopChanged));
 
         public static double GetTop(DependencyObject obj)
         {
@@ -130,7 +130,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty BottomProperty = DependencyProperty.RegisterAttached(
                 "Bottom", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnBottomChanged));
+                new PropertyMetadata(0.0, OnBottomChanged));
 
         public static double GetBottom(DependencyObject obj)
         {
@@ -159,7 +159,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty TopBottomProperty = DependencyProperty.RegisterAttached(
                 "TopBottom", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnTopBottomChanged));
+                new PropertyMetadata(0.0, OnTopBottomChanged));
 
         public static double GetTopBottom(DependencyObject obj)
         {
@@ -188,7 +188,7 @@ namespace Veltabex.Wpf.MarkupExtensions
 
         public static readonly DependencyProperty AllProperty = DependencyProperty.RegisterAttached(
                 "All", typeof(double), typeof(Padding),
-                new PropertyMetadata((double)0.0, OnAllChanged));
+                new PropertyMetadata(0.0, OnAllChanged));
 
         public static double GetAll(DependencyObject obj)
         {
