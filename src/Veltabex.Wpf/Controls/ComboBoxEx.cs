@@ -7,10 +7,8 @@ namespace Veltabex.Wpf.Controls;
 
 public class ComboBoxEx : ComboBox
 {
-    // Fields
     private TextBox _textBox;
 
-    // Methods
     static ComboBoxEx()
     {
         FrameworkElement.DefaultStyleKeyProperty.OverrideMetadata(typeof(ComboBoxEx), new FrameworkPropertyMetadata(typeof(ComboBox)));

@@ -128,9 +128,7 @@ namespace Veltabex.Wpf.Controls
       if (_dockedWnd == null)
         return;
 
-      LayoutPane pane;
-
-      pane = _dockedWnd.Detach();
+      LayoutPane pane = _dockedWnd.Detach();
       _dockedWnd.Close();
 
       if (navBtnIx == -1)

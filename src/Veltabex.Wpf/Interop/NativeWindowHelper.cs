@@ -25,9 +25,7 @@ namespace Veltabex.Wpf.Interop
 			{
 				throw new ArgumentNullException();
 			}
-			IntPtr handle;
 			WindowInteropHelper wih = new WindowInteropHelper(wnd);
-			handle = wih.Handle;
 			Handle = wih.Handle;
 			Source = HwndSource.FromHwnd(Handle);
 		}
@@ -44,8 +42,8 @@ namespace Veltabex.Wpf.Interop
 		/// </summary>
 		public void ApplyWindowShadow()
 		{
-			int[] val = { 2 };
-			WinImports.DwmSetWindowAttribute(Handle, 2, ref val[0], 4);
+			int val = 2;
+			WinImports.DwmSetWindowAttribute(Handle, 2, ref val, 4);
 
 			Margins m = new Margins()
 			{
@@ -74,8 +72,7 @@ namespace Veltabex.Wpf.Interop
 
 		public void RemoveWindowHook(HwndSourceHook hook)
 		{
-			HwndSource src = HwndSource.FromHwnd(Handle);
-			src.RemoveHook(hook);
+			HwndSource.FromHwnd(Handle).RemoveHook(hook);
 		}
 
 		public IntPtr SendMessage(int msg, IntPtr wParam, IntPtr lParam)
@@ -92,8 +89,7 @@ namespace Veltabex.Wpf.Interop
 		public bool ModifyStyle(WS removeStyle, WS addStyle)
 		{
 			Int64 dwStyle = WinImports.GetWindowLongPtr(Handle, GWL.STYLE).ToInt64();
-			Int64 dwNewStyle;
-			dwNewStyle = (dwStyle & ~(UInt32)removeStyle) | (UInt32)addStyle;
+			Int64 dwNewStyle = (dwStyle & ~(UInt32)removeStyle) | (UInt32)addStyle;
 			if (dwNewStyle == dwStyle)
 				return false;
 			WinImports.SetWindowLongPtr(Handle, GWL.STYLE, (IntPtr)dwNewStyle);
@@ -158,7 +154,7 @@ namespace Veltabex.Wpf.Interop
 		public RECT GetWindowRect()
 		{
 			RECT r;
-			bool success = WinImports.GetWindowRect(Handle, out r);
+			WinImports.GetWindowRect(Handle, out r);
 			return r;
 		}
 
