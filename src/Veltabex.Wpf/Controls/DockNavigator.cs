@@ -171,16 +171,16 @@ namespace Veltabex.Wpf.Controls
       }
       else if (navBtnIx == IxNavBtnCrossM)
       {
-        var moduleList1 = pane.ViewModel.Modules;
-        var moduleList2 = _currentRect.Pane.ViewModel.Modules;
+        var sourceModules = pane.ViewModel.Modules;
+        var targetModules = _currentRect.Pane.ViewModel.Modules;
 
-        if ((moduleList1 != null) && (moduleList2 != null))
+        if ((sourceModules != null) && (targetModules != null))
         {
-          foreach (var m in moduleList1)
+          foreach (var m in sourceModules)
           {
-            moduleList2.Add(m);
+            targetModules.Add(m);
           }
-          moduleList1.Clear();
+          sourceModules.Clear();
         }
       }
     }

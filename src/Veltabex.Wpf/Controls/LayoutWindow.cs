@@ -170,9 +170,9 @@ namespace Veltabex.Wpf.Controls
 		{
 			var pane = new LayoutPane();
 			pane.Init(Layout);
-			var viewModel = Module;
+			var module = Module;
 			Module = null;
-			pane.ViewModel.CurrentModule = viewModel;
+			pane.ViewModel.CurrentModule = module;
 			return pane;
 		}
 

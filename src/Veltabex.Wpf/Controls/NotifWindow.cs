@@ -113,7 +113,7 @@ public class NotifWindow : Window
 
         if (_border != null)
         {
-            _border.Loaded -= OnBoarderLoaded;
+            _border.Loaded -= OnBorderLoaded;
             _border.MouseLeftButtonDown -= Border_OnMouseLeftButtonDown;
         }
 
@@ -127,7 +127,7 @@ public class NotifWindow : Window
 
         if (_border != null)
         {
-            _border.Loaded += OnBoarderLoaded;
+            _border.Loaded += OnBorderLoaded;
             _border.MouseLeftButtonDown += Border_OnMouseLeftButtonDown;
         }
 
@@ -147,7 +147,7 @@ public class NotifWindow : Window
         Close();
     }
 
-    private void OnBoarderLoaded(object sender, RoutedEventArgs e)
+    private void OnBorderLoaded(object sender, RoutedEventArgs e)
     {
     }
 

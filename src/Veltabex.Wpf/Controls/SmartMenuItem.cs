@@ -46,13 +46,13 @@ public class SmartMenuItem : MenuItem
         foreach (var item in _parent.Items)
         {
             count--;
-            var frameworkElement = item as UIElement;
+            var element = item as UIElement;
 
-            if (frameworkElement is Separator)
+            if (element is Separator)
             {
                 if (firstFound || count == 0)
                 {
-                    frameworkElement.Visibility = Visibility.Collapsed;
+                    element.Visibility = Visibility.Collapsed;
                     if (count == 0 && sep != null)
                     {
                         sep.Visibility = Visibility.Collapsed;
@@ -60,12 +60,12 @@ public class SmartMenuItem : MenuItem
                 }
                 else
                 {
-                    sep = frameworkElement as Separator;
-                    frameworkElement.Visibility = Visibility.Visible;
+                    sep = element as Separator;
+                    element.Visibility = Visibility.Visible;
                     firstFound = true;
                 }
             }
-            else if (frameworkElement == null || frameworkElement.IsVisible)
+            else if (element == null || element.IsVisible)
             {
                 firstFound = false;
                 sep = null;
